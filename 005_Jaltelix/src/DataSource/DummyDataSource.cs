@@ -1,0 +1,8 @@
+namespace Jaltelix.DataSource
+{
+	public class DummyDataSource : IDataSource
+	{
+		public string Name => "Dummy Datasource";
+		
+	}
+}
