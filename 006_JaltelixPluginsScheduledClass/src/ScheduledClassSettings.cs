@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Jaltelix.Model;
 using Jaltelix.Plugins.ScheduledPlugins;
-using WebCore.Data.Model.Extensions;
 using System.Collections;
 
 namespace Jaltelix.Plugins.ScheduledClass

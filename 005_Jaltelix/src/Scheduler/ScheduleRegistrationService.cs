@@ -273,7 +273,7 @@ namespace Jaltelix.Scheduler
                 // TriggerJob.
                 var pluginJob = JobBuilder.Create<ScheduledPluginJobGroupRunner>()
                     .WithIdentity(GetJobName(profile), GetJobGroup(profile))
-                    .SetJobData(new JobDataMap(data))
+                    .SetJobData(new JobDataMap((IDictionary<string, object>)data))
                     .StoreDurably()
                     .Build();
                 // A null cron list gives no triggers, and the job is stored without a schedule.
@@ -318,7 +318,7 @@ namespace Jaltelix.Scheduler
 
                     var pluginJob = JobBuilder.Create<ScheduledPluginJobRunner>()
                         .WithIdentity(GetJobName(profile, scheduledTask.JobEntry.Name), GetJobGroup(profile))
-                        .SetJobData(new JobDataMap(data))
+                        .SetJobData(new JobDataMap((IDictionary<string, object>)data))
                         .StoreDurably()
                         .Build();
                     // An entry's own cron list takes precedence over the profile's list; the

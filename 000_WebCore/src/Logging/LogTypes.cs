@@ -1,0 +1,12 @@
+namespace WebCore.Logging
+{
+    public enum LogTypes
+    {
+        Trace,
+        Debug,
+        Info,
+        Warning,
+        Error,
+        Fatal
+    }
+}

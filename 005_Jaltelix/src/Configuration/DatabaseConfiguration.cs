@@ -1,0 +1,7 @@
+namespace Jaltelix.Configuration
+{
+	public class DatabaseConfiguration
+	{
+		public bool AlwaysOverrideDatabaseProfiles { get; set; }
+	}
+}

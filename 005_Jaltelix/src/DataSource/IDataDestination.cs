@@ -1,0 +1,9 @@
+using System;
+
+namespace Jaltelix.DataSource
+{
+	public interface IDataDestination : IDisposable
+	{
+		string Name { get; }
+	}
+}

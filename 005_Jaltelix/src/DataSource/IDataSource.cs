@@ -1,0 +1,7 @@
+namespace Jaltelix.DataSource
+{
+	public interface IDataSource
+	{
+		string Name { get; }
+	}
+}

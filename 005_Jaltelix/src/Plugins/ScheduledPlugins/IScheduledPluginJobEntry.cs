@@ -1,0 +1,7 @@
+namespace Jaltelix.Plugins.ScheduledPlugins
+{
+	public interface IScheduledPluginJobEntry : ISchedulerInstructions
+	{
+		string Name { get; set; }
+	}
+}

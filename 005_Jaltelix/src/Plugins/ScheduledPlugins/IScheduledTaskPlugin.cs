@@ -1,0 +1,6 @@
+namespace Jaltelix.Plugins.ScheduledPlugins
+{
+	public interface IScheduledTaskPlugin : IScheduledPlugin
+	{
+	}
+}

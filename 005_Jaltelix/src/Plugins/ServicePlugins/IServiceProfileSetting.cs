@@ -1,0 +1,8 @@
+using Jaltelix.Model;
+
+namespace Jaltelix.Plugins.ServicePlugins
+{
+	public interface IServiceProfileSetting : IProfileSetting
+	{
+	}
+}

@@ -1,0 +1,8 @@
+namespace Jaltelix.Sanity
+{
+	public interface ISanityCheck
+	{
+		string Name { get; }
+		SanityCheckResult Check();
+	}
+}

@@ -1,0 +1,6 @@
+namespace Jaltelix.Windows
+{
+	public interface IWindowsProcessJob
+	{
+	}
+}
