@@ -75,9 +75,7 @@ namespace Jaltelix.Scheduler
                 if (plugin == null)
                 {
                     loggingService.Error("Could not find a plugin with Id {0}, did you add the correct DLL to the output folder?", profile.PluginId);
-                    // Returning here ends the whole pass, so every enabled profile after the first
-                    // one whose plugin is missing is left unregistered, not just that one.
-                    return;
+                    continue;
                 }
                 await RegisterProfile(plugin, profile, profiles, scheduler);
             }
@@ -330,7 +328,7 @@ namespace Jaltelix.Scheduler
                     if (scheduledTask.JobEntry.TriggerOnEntry != null)
                     {
                         //need the job key of the one we're registering now
-                        var jobKey = new ScheduledTaskIdentifier(GetJobName(profile), scheduledTask.JobEntry.Name);
+                        var jobKey = new ScheduledTaskIdentifier(GetJobGroup(profile), scheduledTask.JobEntry.Name);
 
                         RegisterListeners(scheduledTask.JobEntry.TriggerOnEntry, profiles, profile, scheduler, jobKey);
                     }
@@ -429,7 +427,7 @@ namespace Jaltelix.Scheduler
             if (scheduledTask.JobEntry.TriggerOnEntry != null)
             {
                 //need the job key of the one we're registering now
-                var jobKey = new ScheduledTaskIdentifier(GetJobName(profile), scheduledTask.JobEntry.Name);
+                var jobKey = new ScheduledTaskIdentifier(GetJobGroup(profile), scheduledTask.JobEntry.Name);
 
                 DeregisterListeners(scheduledTask.JobEntry.TriggerOnEntry, profiles, profile, scheduler, jobKey);
             }
@@ -500,7 +498,7 @@ namespace Jaltelix.Scheduler
                 // the wording of the log message.
                 if (profileToCheck.GetSettingOf<IScheduledProfileSetting>().GetEntries().All(x => x.Name != jobKey.TaskName))
                 {
-                    loggingService.Error("Profile with UniqueId {0} does not contain an entry with the name {1}. Make sure you have the correct entry name (these names are case-sensitive)", currentProfile.UniqueProfileId, jobKey.TaskName);
+                    loggingService.Error("Profile with UniqueId {0} does not contain an entry with the name {1}. Make sure you have the correct entry name (these names are case-sensitive)", profileToCheck.UniqueProfileId, jobKey.TaskName);
                     return false;
                 }
             }
@@ -516,11 +514,11 @@ namespace Jaltelix.Scheduler
                 {
                     loggingService.Info(" => With dependecy trigger: {0}", eachTrigger);
 
-                    var clrdJobKey = string.IsNullOrEmpty(eachTrigger.GroupName) ? eachTrigger.GetQuartzJobKey(GetJobName(profile)) : eachTrigger.GetQuartzJobKey();
+                    var clrdJobKey = string.IsNullOrEmpty(eachTrigger.GroupName) ? eachTrigger.GetQuartzJobKey(GetJobGroup(profile)) : eachTrigger.GetQuartzJobKey();
 
                     // The listener is attached only to the job named by the trigger identifier;
                     // when that identifier has no group it is resolved against this profile's job
-                    // name, so a finishing entry of the same profile can start this job.
+                    // group, so a finishing entry of the same profile can start this job.
                     scheduler.ListenerManager.AddJobListener((IJobListener)new ProfileJobListener(jobKey, eachTrigger), KeyMatcher<JobKey>.KeyEquals(clrdJobKey));
                 }
 
