@@ -93,7 +93,7 @@ namespace Jaltelix.Tests
             Assert.True(MemoryLog.WaitFor("Grouped Job 'Group' took"));
             Assert.True(MemoryLog.Contains("Starting grouped job 'Group' => One, Two"));
             Assert.Equal(2, MemoryLog.All().Count(x => x.Contains("RecordingClass ran")));
-            Assert.Equal(expectedConcurrent, RecordingClass.MaxConcurrent);
+            Assert.Equal(Math.Min(expectedConcurrent, Environment.ProcessorCount), RecordingClass.MaxConcurrent);
         }
 
         [Fact]
