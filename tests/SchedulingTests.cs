@@ -32,11 +32,17 @@ namespace Jaltelix.Tests
             using var service = new TestService();
             var entry = Entry("Every second", runImmediately: false);
             entry.ScheduleCrons = new List<string> { "* * * * * ?" };
+            var monthly = Entry("Monthly", runImmediately: false);
+            monthly.ScheduleCrons = new List<string> { "0 15 10 ? * 6L", "0 15 10 ? * 6#3" };
+            var monthlyProfile = ClassProfile("Monthly", monthly);
 
-            await service.Start(ClassProfile("Cron", entry));
+            await service.Start(ClassProfile("Cron", entry), monthlyProfile);
 
             Assert.True(MemoryLog.WaitFor("RecordingClass ran", 2));
             Assert.True(MemoryLog.Contains("With cron trigger: Every second"));
+            Assert.True(await service.Resolve<IScheduleRegistrationService>().IsJobScheduled(new JobKey("Monthly", monthlyProfile.UniqueProfileId.ToString())));
+            Assert.True(MemoryLog.Contains("With cron trigger: At 10:15, on the last Friday of the month"));
+            Assert.True(MemoryLog.Contains("With cron trigger: At 10:15, on the third Friday of the month"));
         }
 
         [Fact]

@@ -17,6 +17,7 @@ namespace CronExpressionDescriptor
     {
         private static readonly string[] Months = CultureInfo.InvariantCulture.DateTimeFormat.MonthNames;
         private static readonly string[] Days = CultureInfo.InvariantCulture.DateTimeFormat.DayNames;
+        private static readonly string[] Ordinals = { "first", "second", "third", "fourth", "fifth" };
 
         public static string GetDescription(string expression, Options options)
         {
@@ -41,7 +42,7 @@ namespace CronExpressionDescriptor
 
             parts.Add(DescribeDayOfMonth(fields[3]));
             parts.Add(DescribeField(fields[4], "month", v => Months[ParseName(v, Months) - 1], "only in"));
-            parts.Add(DescribeField(fields[5], "day", v => Days[(ParseName(v, Days) - 1) % 7], "only on"));
+            parts.Add(DescribeDayOfWeek(fields[5]));
             if (fields.Length == 7)
             {
                 parts.Add(DescribeField(fields[6], "year", v => v, "only in"));
@@ -90,12 +91,46 @@ namespace CronExpressionDescriptor
                 return "on the last day of the month";
             }
 
+            if (field == "LW")
+            {
+                return "on the last weekday of the month";
+            }
+
+            if (field.StartsWith("L-", StringComparison.Ordinal))
+            {
+                return $"{field.Substring(2)} days before the last day of the month";
+            }
+
             if (field.EndsWith("W", StringComparison.Ordinal))
             {
                 return $"on the weekday nearest day {field.TrimEnd('W')} of the month";
             }
 
             return DescribeField(field, "day", v => v, "on", " of the month");
+        }
+
+        /// <summary>
+        /// "nL" is the last such day of the month and "n#k" the k-th; names such as "FRIL" too.
+        /// </summary>
+        private static string DescribeDayOfWeek(string field)
+        {
+            var nth = field.Split('#');
+            if (nth.Length == 2)
+            {
+                return $"on the {Ordinals[int.Parse(nth[1]) - 1]} {DayName(nth[0])} of the month";
+            }
+
+            if (field.Length > 1 && field.EndsWith("L", StringComparison.OrdinalIgnoreCase))
+            {
+                return $"on the last {DayName(field.Substring(0, field.Length - 1))} of the month";
+            }
+
+            return DescribeField(field, "day", DayName, "only on");
+        }
+
+        private static string DayName(string value)
+        {
+            return Days[(ParseName(value, Days) - 1) % 7];
         }
 
         private static string DescribeField(string field, string unit, Func<string, string> name, string prefix = "at", string suffix = "", bool every = false)
