@@ -33,7 +33,7 @@ namespace Jaltelix.Tests
             var entry = Entry("Every second", runImmediately: false);
             entry.ScheduleCrons = new List<string> { "* * * * * ?" };
             var monthly = Entry("Monthly", runImmediately: false);
-            monthly.ScheduleCrons = new List<string> { "0 15 10 ? * 6L", "0 15 10 ? * 6#3" };
+            monthly.ScheduleCrons = new List<string> { "0 15 10 ? * 6L", "0 15 10 ? * 6#3", "0 0 12 ? * L", "0 0 12 ? * 1-7/2" };
             var monthlyProfile = ClassProfile("Monthly", monthly);
 
             await service.Start(ClassProfile("Cron", entry), monthlyProfile);
@@ -43,6 +43,8 @@ namespace Jaltelix.Tests
             Assert.True(await service.Resolve<IScheduleRegistrationService>().IsJobScheduled(new JobKey("Monthly", monthlyProfile.UniqueProfileId.ToString())));
             Assert.True(MemoryLog.Contains("With cron trigger: At 10:15, on the last Friday of the month"));
             Assert.True(MemoryLog.Contains("With cron trigger: At 10:15, on the third Friday of the month"));
+            Assert.True(MemoryLog.Contains("With cron trigger: At 12:00, only on Saturday"));
+            Assert.True(MemoryLog.Contains("With cron trigger: At 12:00, every 2 days, days Sunday through Saturday"));
         }
 
         [Fact]

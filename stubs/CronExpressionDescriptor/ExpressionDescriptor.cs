@@ -128,9 +128,12 @@ namespace CronExpressionDescriptor
             return DescribeField(field, "day", DayName, "only on");
         }
 
+        /// <summary>
+        /// "L" alone is Saturday, as in Quartz.
+        /// </summary>
         private static string DayName(string value)
         {
-            return Days[(ParseName(value, Days) - 1) % 7];
+            return Days[((value.Equals("L", StringComparison.OrdinalIgnoreCase) ? 7 : ParseName(value, Days)) - 1) % 7];
         }
 
         private static string DescribeField(string field, string unit, Func<string, string> name, string prefix = "at", string suffix = "", bool every = false)
@@ -143,14 +146,15 @@ namespace CronExpressionDescriptor
             var items = field.Split(',').Select(item =>
             {
                 var step = item.Split('/');
+                var range = step[0].Split('-');
+                var span = range.Length == 2 ? $"{unit}s {name(range[0])} through {name(range[1])}" : null;
                 if (step.Length == 2)
                 {
-                    var from = step[0] == "*" || step[0] == "0" ? "" : $" starting at {unit} {name(step[0])}";
+                    var from = span != null ? ", " + span : step[0] == "*" || step[0] == "0" ? "" : $" starting at {unit} {name(step[0])}";
                     return $"every {step[1]} {unit}s{from}";
                 }
 
-                var range = item.Split('-');
-                return range.Length == 2 ? $"{unit}s {name(range[0])} through {name(range[1])}" : name(item);
+                return span ?? name(item);
             }).ToList();
 
             if (items.Count == 1 && items[0].StartsWith("every ", StringComparison.Ordinal))
