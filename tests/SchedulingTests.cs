@@ -76,12 +76,14 @@ namespace Jaltelix.Tests
             Settings(disabledSettings).Enabled = false;
             var disabledProfile = ClassProfile("Disabled profile", Entry("B", runImmediately: false));
             disabledProfile.Enabled = false;
+            var twin = ClassProfile("Twin", Entry("Own", runImmediately: false));
+            Settings(twin).ScheduleCrons = own.ScheduleCrons;
 
-            await service.Start(mixed, disabledSettings, disabledProfile);
+            await service.Start(mixed, disabledSettings, disabledProfile, twin);
             var jobs = (await service.Resolve<IScheduleRegistrationService>().GetScheduledJobsInfo()).OrderBy(x => x.Name).ToList();
 
-            Assert.Equal(new[] { "Inherited", "Own" }, jobs.Select(x => x.Name));
-            Assert.Equal(new[] { 2, 1 }, jobs.Select(x => x.NextRunTime.Value.ToLocalTime().Hour));
+            Assert.Equal(new[] { "Inherited", "Own", "Own" }, jobs.Select(x => x.Name));
+            Assert.Equal(new[] { 2, 1, 1 }, jobs.Select(x => x.NextRunTime.Value.ToLocalTime().Hour));
         }
 
         [Theory]
@@ -195,7 +197,7 @@ namespace Jaltelix.Tests
             Profile ServiceProfile(string name, bool enabled) => new Profile { UniqueProfileId = Guid.NewGuid(), Name = name, PluginId = TestServicePlugin.Id, Setting = new TestServiceSetting(), Enabled = enabled };
             var one = ServiceProfile("One", true);
             var off = ServiceProfile("Off", false);
-            await service.Start(one, ServiceProfile("Two", true), off);
+            await service.Start(one, ServiceProfile("Two", true), off, ServiceProfile("Faulty", true));
             var context = service.Resolve<IServicePluginContext>();
 
             context.StopService(one);
@@ -204,7 +206,8 @@ namespace Jaltelix.Tests
             Assert.Throws<KeyNotFoundException>(() => context.StopService(off));
 
             await service.Resolve<IShutdownService>().Shutdown();
-            Assert.Equal(new[] { "One", "Two" }, TestServicePlugin.Disposed);
+            Assert.Equal(new[] { "Faulty", "One", "Two" }, TestServicePlugin.Disposed.OrderBy(x => x));
+            Assert.True(MemoryLog.Contains("Error|Error disposing service|thrown by Faulty"));
         }
 
         [Fact]
@@ -220,7 +223,7 @@ namespace Jaltelix.Tests
             await service.Resolve<IShutdownService>().Shutdown();
 
             Assert.True(service.Resolve<ISchedulerBuilder>().GetSyncScheduler().InStandbyMode);
-            Assert.True(MemoryLog.Contains($"Stopping job '{profile.UniqueProfileId}.Wait'"));
+            Assert.Single(MemoryLog.All(), x => x.Contains($"Stopping job '{profile.UniqueProfileId}.Wait'"));
             Assert.True(MemoryLog.Contains("Job 'Wait' took"));
         }
 

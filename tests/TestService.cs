@@ -176,7 +176,7 @@ namespace Jaltelix.Tests
     }
 
     /// <summary>
-    /// A data plug-in whose job waits until it is cancelled.
+    /// A data plug-in whose job waits until it is cancelled, and half a second more.
     /// </summary>
     public class TestDataPlugin : AbstractScheduledDataPlugin<DummyDataSource, DummyDataDestination>
     {
@@ -197,7 +197,14 @@ namespace Jaltelix.Tests
         public override async Task Execute(TestDataPlugin scheduledPlugin, ScheduledClassEntry pluginJobEntry, ScheduledClassSettings profileSetting, Profile profile, CancellationToken cancellationToken)
         {
             LoggingService.Info("TestDataJob waits");
-            await Task.Delay(Timeout.Infinite, cancellationToken);
+            try
+            {
+                await Task.Delay(Timeout.Infinite, cancellationToken);
+            }
+            finally
+            {
+                await Task.Delay(500);
+            }
         }
 
         public IDestinationMapper Mapper(IScheduledPluginJobEntry entry, string typeName) => GetMapper(entry, typeName);
@@ -219,7 +226,7 @@ namespace Jaltelix.Tests
 
         public ServicePluginWrapper GetRunnableService(Profile profile, IServiceProfileSetting profileSetting)
         {
-            return new ServicePluginWrapper(new DisposableList { new Disposal(profile.Name) });
+            return new ServicePluginWrapper(profile.Name == "Faulty" ? new Disposal(profile.Name) : new DisposableList { new Disposal(profile.Name) });
         }
 
         private sealed class Disposal : IDisposable
@@ -233,6 +240,11 @@ namespace Jaltelix.Tests
                 lock (Disposed)
                 {
                     Disposed.Add(name);
+                }
+
+                if (name == "Faulty")
+                {
+                    throw new InvalidOperationException("thrown by Faulty");
                 }
             }
         }

@@ -102,10 +102,10 @@ namespace WebCore.NLogProvider
             var logLevel = NLog.LogLevel.FromString(this.configuration.Get<WebCore.Configuration.LoggingConfiguration>().MinimumLogLevel);
             if (Application.Debug)
             {
-                // In debug mode this rule comes first and is Final, so every Raven.* event is
-                // swallowed by the null target and reaches no later rule, including the file.
+                // In debug mode this rule comes first and is Final, so every Raven.* event below
+                // Warn is swallowed by the null target and reaches no later rule, including the file.
                 config.LoggingRules.Add(
-                    new LoggingRule("Raven.*", NLog.LogLevel.Trace, new NullTarget()) { Final = true });
+                    new LoggingRule("Raven.*", NLog.LogLevel.Trace, NLog.LogLevel.Info, new NullTarget()) { Final = true });
             }
             config.LoggingRules.Add(new LoggingRule("*", logLevel, logfileTarget));
 

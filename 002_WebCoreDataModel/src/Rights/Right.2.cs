@@ -43,8 +43,8 @@ namespace WebCore.Data.Model.Rights
         /// </summary>
         public override bool Equals(object obj)
         {
-            // A null obj throws here instead of returning false.
-            if (obj.GetType() == GetType())
+            // A null obj gives a null type here, and is not a right below, so it is unequal.
+            if (obj?.GetType() == GetType())
                 return true;
 
             // A right with different generic arguments fails here even if its type name matches.
@@ -114,8 +114,8 @@ namespace WebCore.Data.Model.Rights
 
         public override bool Equals(object obj)
         {
-            // A null obj throws here instead of returning false.
-            if (obj.GetType() == GetType())
+            // A null obj gives a null type here, and is not a right below, so it is unequal.
+            if (obj?.GetType() == GetType())
                 return true;
 
             // Only rights with the same module and both dependency arguments get to the name
@@ -182,8 +182,8 @@ namespace WebCore.Data.Model.Rights
 
         public override bool Equals(object obj)
         {
-            // A null obj throws here instead of returning false.
-            if (obj.GetType() == GetType())
+            // A null obj gives a null type here, and is not a right below, so it is unequal.
+            if (obj?.GetType() == GetType())
                 return true;
 
             if (!(obj is Right<TModule, TDependent1, TDependent2, TDependent3>))
@@ -249,8 +249,8 @@ namespace WebCore.Data.Model.Rights
 
         public override bool Equals(object obj)
         {
-            // A null obj throws here instead of returning false.
-            if (obj.GetType() == GetType())
+            // A null obj gives a null type here, and is not a right below, so it is unequal.
+            if (obj?.GetType() == GetType())
                 return true;
 
             if (!(obj is Right<TModule, TDependent1, TDependent2, TDependent3, TDependent4>))

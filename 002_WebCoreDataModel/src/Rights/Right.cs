@@ -56,9 +56,9 @@ namespace WebCore.Data.Model.Rights
 
         public override bool Equals(object obj)
         {
-            // Same runtime type means the same right regardless of instance; a null obj throws
-            // here instead of returning false.
-            if (obj.GetType() == GetType())
+            // Same runtime type means the same right regardless of instance; a null obj is not a
+            // right below, so it is unequal.
+            if (obj?.GetType() == GetType())
             {
                 return true;
             }

@@ -18,11 +18,11 @@ namespace WebCore.Data.Model.Rights
         }
 
         /// <summary>
-        /// A null obj throws here instead of returning false.
+        /// A null obj is unequal: it has no type to match and is not a right.
         /// </summary>
         public override bool Equals(object obj)
         {
-            if (obj.GetType() == GetType())
+            if (obj?.GetType() == GetType())
             {
                 return true;
             }
@@ -76,11 +76,11 @@ namespace WebCore.Data.Model.Rights
         }
 
         /// <summary>
-        /// A null obj throws here instead of returning false.
+        /// A null obj is unequal: it has no type to match and is not a right.
         /// </summary>
         public override bool Equals(object obj)
         {
-            if (obj.GetType() == GetType())
+            if (obj?.GetType() == GetType())
             {
                 return true;
             }
@@ -139,11 +139,11 @@ namespace WebCore.Data.Model.Rights
         }
 
         /// <summary>
-        /// A null obj throws here instead of returning false.
+        /// A null obj is unequal: it has no type to match and is not a right.
         /// </summary>
         public override bool Equals(object obj)
         {
-            if (obj.GetType() == GetType())
+            if (obj?.GetType() == GetType())
             {
                 return true;
             }

@@ -27,7 +27,7 @@ namespace Jaltelix.Repository
 
         public T Select(string id)
         {
-            return Database.ContainsKey(id) ? Database[id] : default(T);
+            return Database.TryGetValue(id, out var value) ? value : default(T);
         }
 
         public void Insert(params T[] obj)

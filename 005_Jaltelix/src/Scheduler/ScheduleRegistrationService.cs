@@ -275,7 +275,7 @@ namespace Jaltelix.Scheduler
                     .StoreDurably()
                     .Build();
                 // A null cron list gives no triggers, and the job is stored without a schedule.
-                var triggers = GetCronTriggers(profileSettings.ScheduleCrons, profile.Name).ToList();
+                var triggers = GetCronTriggers(profileSettings.ScheduleCrons, pluginJob.Key.ToString()).ToList();
 
                 //check specific triggers
                 var jobKey = new ScheduledTaskIdentifier(GetJobName(profile), GetJobGroup(profile));
@@ -321,7 +321,7 @@ namespace Jaltelix.Scheduler
                         .Build();
                     // An entry's own cron list takes precedence over the profile's list; the
                     // profile's list is used only when the entry's list is null.
-                    var triggers = GetCronTriggers(scheduledTask.JobEntry.ScheduleCrons ?? profileSettings.ScheduleCrons, scheduledTask.JobEntry.Name).ToList();
+                    var triggers = GetCronTriggers(scheduledTask.JobEntry.ScheduleCrons ?? profileSettings.ScheduleCrons, pluginJob.Key.ToString()).ToList();
 
 
                     //check specific triggers
@@ -555,9 +555,10 @@ namespace Jaltelix.Scheduler
                 }));
 
                 // The trigger name is the cron string's hash code inside a group named after the
-                // entry or profile, so two equal cron strings in one list give the same trigger
-                // identity. String hash codes are not stable across processes on every runtime, so
-                // these names should not be stored or compared between runs.
+                // job's key, so two equal cron strings in one list give the same trigger identity,
+                // while equal crons of same-named entries in other profiles do not. String hash codes
+                // are not stable across processes on every runtime, so these names should not be
+                // stored or compared between runs.
                 var trigger = TriggerBuilder.Create()
                     .WithIdentity(cron.GetHashCode().ToString(CultureInfo.InvariantCulture), name)
                     .WithSchedule(CronScheduleBuilder.CronSchedule(cron)

@@ -85,11 +85,11 @@ namespace Jaltelix.Scheduler
                     }
                 }
 
+                this.loggingService.Info("Waiting {0} seconds...", Math.Min(currentWaitTime, MaxWaitTime) / 1000);
+                // This blocks the calling thread rather than awaiting.
+                Thread.Sleep(Math.Min(currentWaitTime, MaxWaitTime));
                 if (!interruptedAJob)
                 {
-                    this.loggingService.Info("Waiting {0} seconds...", Math.Min(currentWaitTime, MaxWaitTime) / 1000);
-                    // This blocks the calling thread rather than awaiting.
-                    Thread.Sleep(Math.Min(currentWaitTime, MaxWaitTime));
                     if (currentWaitTime < MaxWaitTime)
                     {
                         currentWaitTime = currentWaitTime * 2;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using Jaltelix.Model;
 using WebCore.Logging;
@@ -63,9 +64,25 @@ namespace Jaltelix.Plugins.ServicePlugins
 				                  {
 					                  AbortThreadSilently();
 				                  }, this, timeout, -1);
-				thread = new Thread(action.Invoke);
+				ExceptionDispatchInfo error = null;
+				thread = new Thread(() =>
+				                    {
+					                    try
+					                    {
+						                    action.Invoke();
+					                    }
+					                    catch (Exception e)
+					                    {
+						                    error = ExceptionDispatchInfo.Capture(e);
+					                    }
+				                    });
 				thread.Start();
 				thread.Join();
+				if (error != null)
+				{
+					timer.Dispose();
+					error.Throw();
+				}
 			}
 
 			private void AbortThreadSilently()
